@@ -924,11 +924,13 @@ namespace miriRix
                 int nTage = DateTime.Today.DayOfYear - cInstall.DayOfYear;
                 if (nTage > 30 | nTage <0)
                 {
-                    // Trial expired: the marker file is written and this start still falls through
-                    // to return 1. The next start finds the marker and returns 2.
+                    // Trial expired: the marker file is written, and this start, like every later
+                    // one, goes to the registration dialog.
                     StreamWriter myFile = File.CreateText(Directory.GetCurrentDirectory() + "\\PA2TMX2.DLL");
                     myFile.WriteLine("ew14355g54345");
                     myFile.Close();
+                    MessageBox.Show(rm.GetString("msg_demo_end"));
+                    return 2;
                 }
                 else
                 {
@@ -1507,7 +1509,7 @@ namespace miriRix
         //------
         public void FillTab1()
         {
-            if (!File.Exists(glcAktDokument + "\\TbListe.adt"))
+            if (!File.Exists(glcAktDokument + "\\tbListe.adt"))
             {
                 MessageBox.Show(rm.GetString("msg_no_project"), rm.GetString("msg_error"), MessageBoxButtons.OK, MessageBoxIcon.Hand);
             return;
