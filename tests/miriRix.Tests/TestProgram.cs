@@ -23,6 +23,7 @@ public sealed class TestProgram
     public Form1 Main;
     private readonly Queue<Action<Form>> answers = new Queue<Action<Form>>();
     private bool pending;
+    private string failed;
 
     public TestProgram(string options = "")
     {
@@ -87,6 +88,7 @@ public sealed class TestProgram
             timer.Start();
             try { steps(program); }
             catch (Exception ex) { failure = ex; }
+            if (failure == null && program.failed != null) failure = new Exception(program.failed);
             timer.Stop();
             foreach (Form form in Application.OpenForms.Cast<Form>().ToList()) form.Dispose();
         });
@@ -99,7 +101,10 @@ public sealed class TestProgram
     /// <summary>Starts Form1 inside the trial, answering the Hinweis notice with "continue".</summary>
     public Form1 Start()
     {
+        var later = answers.ToList();
+        answers.Clear();
         Answer(Click("Testversion fortsetzen"));
+        Answer(later.ToArray());
         Main = new Form1();
         Main.Show();
         Application.DoEvents();
@@ -131,7 +136,12 @@ public sealed class TestProgram
         // The answer is posted, so that a dialog it opens in turn is answered by the next tick.
         Action<Form> answer = answers.Count > 0 ? answers.Dequeue() : (Action<Form>)(f => f.Close());
         pending = true;
-        dialog.BeginInvoke((Action)(() => { pending = false; answer(dialog); }));
+        dialog.BeginInvoke((Action)(() =>
+        {
+            pending = false;
+            try { answer(dialog); }
+            catch (Exception ex) { failed = "answering " + dialog.Text + ": " + ex.Message; dialog.Close(); }
+        }));
     }
 
     public static Action<Form> Click(string text)
