@@ -3459,7 +3459,7 @@ namespace miriRix
                 string cPath = Directory.GetCurrentDirectory();
 	            myIni = new IniFile(cPath+"\\TMMAIN.INI");
 	            string cTab3 = myIni.IniReadValue("Optionen","TAB-ZLISTE");
-	            if (cTab3 != "1")
+	            if (cTab3 == "1")
 	            {
                     lvZeichnungen.Items.Clear();
                     FillTab3();

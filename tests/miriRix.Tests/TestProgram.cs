@@ -200,6 +200,12 @@ public sealed class TestProgram
         throw new MissingFieldException(name);
     }
 
+    /// <summary>A message text from the program's Ressourcen.</summary>
+    public static string Text(string key)
+    {
+        return new System.Resources.ResourceManager(typeof(docBuilderII.Ressourcen)).GetString(key);
+    }
+
     public T Get<T>(string name)
     {
         return (T)Private(Main, name);
