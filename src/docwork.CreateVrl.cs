@@ -70,8 +70,6 @@ namespace miriRix
             }
             catch
             {
-                // A half-made template would block its name, so what was copied is removed.
-                DeleteVrl(vNam, vIdx);
                 MessageBox.Show(rm.GetString("msg_no_kopie"), "Error 2010", MessageBoxButtons.OK, MessageBoxIcon.Hand);
                 return;
             }
@@ -116,7 +114,6 @@ namespace miriRix
             }
             catch
             {
-                DeleteVrl(vNam, vIdx);
                 MessageBox.Show(rm.GetString("msg_tb_notopen"), "Error 1001");
                 Close();
                 return;
@@ -124,18 +121,6 @@ namespace miriRix
 
             this.DialogResult = DialogResult.OK;
             Close();
-        }
-
-        private void DeleteVrl(string vNam, string vIdx)
-        {
-            try
-            {
-                File.Delete(vNam);
-                File.Delete(vIdx);
-            }
-            catch
-            {
-            }
         }
 
         private void PshAbort_Click(object sender, EventArgs e)
