@@ -1,0 +1,200 @@
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Xunit;
+
+public class ListTests
+{
+    // Opens the tree down to folder Allgemein (root first, as a user would; under Mono a node
+    // below a collapsed one loads no children), selects the block and presses InsertTbToLst.
+    static void Insert(TestProgram p, string text)
+    {
+        TreeView tv = p.Get<TreeView>("TV");
+        tv.Nodes[0].Expand();
+        TreeNode folder = tv.Nodes[0].Nodes[0];
+        if (!folder.IsExpanded) folder.Expand();
+        tv.SelectedNode = folder.Nodes.Cast<TreeNode>().First(n => n.Text == text);
+        p.Press("InsertTbToLst");
+    }
+
+    // tbListe's rows in SORT order: BEZ, SORT and the given columns.
+    static object[][] Rows(string doc, string more = "TBNR")
+    {
+        return TestProgram.Sql(Path.Combine(doc, "tbListe.adt"), "SELECT BEZ, SORT, " + more + " FROM tbListe ORDER BY SORT").ToArray();
+    }
+
+    static int[] Icons(TestProgram p)
+    {
+        return p.Get<ListView>("LV").Items.Cast<ListViewItem>().Select(i => i.ImageIndex).ToArray();
+    }
+
+    static void AssertSortIsIndex(TestProgram p, string doc)
+    {
+        var rows = Rows(doc);
+        Assert.Equal(p.Items, rows.Select(r => (string)r[0]));
+        Assert.Equal(Enumerable.Range(0, rows.Length).Select(n => (long)n), rows.Select(r => (long)r[1]));
+    }
+
+    static void AddRows(TestProgram p, params string[] rows)
+    {
+        foreach (string row in rows)
+            TestProgram.Sql(Path.Combine(p.Source, "Texte.adt"), "INSERT INTO Texte (NR, PARNR, NF, BEZ, TXTFLD, ART, WORDVRL, WORDMAKRO, TXT) VALUES (" + row + ")");
+    }
+
+    [Fact]
+    public void InsertButtonCopiesBlobBlockIntoDokumente()
+    {
+        TestProgram.Run(p =>
+        {
+            string doc = p.NewProject();
+            Insert(p, "Einleitung");
+            Assert.Equal(new[] { "Einleitung" }, p.Items);
+            var row = Rows(doc, "TBNR, WORDVRL").Single();
+            Assert.Equal("doc-" + row[2] + ".rtf", row[3]);
+            Assert.Equal(0L, row[1]);
+            Assert.Equal("{\\rtf1 Text 2}", File.ReadAllText(Path.Combine(doc, "Dokumente", (string)row[3])));
+            Assert.Equal("", string.Join("|", p.Messages));
+        });
+    }
+
+    [Fact]
+    public void OpenFileInsertsChosenFilesAfterSelectionAsArt7()
+    {
+        TestProgram.Run(p =>
+        {
+            string doc = p.NewProject();
+            Insert(p, "Einleitung");
+            Insert(p, "Haftung");
+            p.Get<ListView>("LV").Items[0].Selected = true;
+            string a = Path.Combine(p.Temp, "Anlage.docx"), b = Path.Combine(p.Temp, "Plan.rtf");
+            File.WriteAllText(a, "A");
+            File.WriteAllText(b, "B");
+            p.Answer(TestProgram.PickFile(a, b));
+            p.Press("OpenFile");
+            Assert.Equal(new[] { "Einleitung", "Anlage", "Plan", "Haftung" }, p.Items);
+            Assert.Equal(7, Icons(p)[1]);
+            var rows = Rows(doc, "TBNR, ART, WORDVRL");
+            Assert.Equal(new object[] { "Anlage", 1L, rows[1][2], "7", "doc-" + rows[1][2] + ".docx" }, rows[1]);
+            Assert.Equal("B", File.ReadAllText(Path.Combine(doc, "Dokumente", "doc-" + rows[2][2] + ".rtf")));
+            AssertSortIsIndex(p, doc);
+        }, "EXTERNDOC=1");
+    }
+
+    [Fact]
+    public void DeleteButtonAsksThenRemovesRowAndCopy()
+    {
+        TestProgram.Run(p =>
+        {
+            string doc = p.NewProject();
+            Insert(p, "Einleitung");
+            string copy = Path.Combine(doc, "Dokumente", (string)Rows(doc, "WORDVRL")[0][2]);
+            Assert.True(File.Exists(copy));
+            p.Answer(TestProgram.Click("Yes"));
+            p.Press("DeleteTbFromLst");
+            Assert.Single(p.Messages);
+            Assert.Empty(p.Items);
+            Assert.Empty(Rows(doc));
+            Assert.False(File.Exists(copy));
+        }, "ASKDEL=1");
+    }
+
+    [Fact]
+    public void SortButtonsSwapItemWithNeighbour()
+    {
+        TestProgram.Run(p =>
+        {
+            string doc = p.NewProject();
+            Insert(p, "Einleitung");
+            Insert(p, "Haftung");
+            p.Press("Psh_SortUp");
+            Assert.Equal(new[] { "Haftung", "Einleitung" }, p.Items);
+            AssertSortIsIndex(p, doc);
+            p.Press("Psh_SortDown");
+            Assert.Equal(new[] { "Einleitung", "Haftung" }, p.Items);
+            AssertSortIsIndex(p, doc);
+        });
+    }
+
+    [Fact]
+    public void ContextMenuTogglesTemplateFlagAndIcon()
+    {
+        TestProgram.Run(p =>
+        {
+            string doc = p.NewProject();
+            Insert(p, "Einleitung");
+            var menu = p.Get<ToolStripMenuItem>("MenuItem1");
+            menu.PerformClick();
+            Assert.Equal("X", Rows(doc, "VORLAGE")[0][2]);
+            Assert.Equal(6, Icons(p)[0]);
+            menu.PerformClick();
+            Assert.Equal("", Rows(doc, "VORLAGE")[0][2]);
+            Assert.Equal(2, Icons(p)[0]);
+        });
+    }
+
+    [Fact]
+    public void SortFollowsListIndexAfterInsertInMiddleAndDelete()
+    {
+        TestProgram.Run(p =>
+        {
+            string doc = p.NewProject();
+            Insert(p, "Einleitung");
+            Insert(p, "Haftung");
+            var lv = p.Get<ListView>("LV");
+            lv.Items[0].Selected = true;
+            p.Answer(TestProgram.Click("Yes"));
+            TreeNode node = p.Get<TreeView>("TV").SelectedNode.PrevNode;
+            p.Get<TreeView>("TV").SelectedNode = node;
+            p.Call("TV_NodeMouseDoubleClick", null, new TreeNodeMouseClickEventArgs(node, MouseButtons.Left, 2, 0, 0));
+            Assert.Single(p.Messages);
+            Assert.Equal(new[] { "Einleitung", "Einleitung", "Haftung" }, p.Items);
+            AssertSortIsIndex(p, doc);
+            lv.Items[1].Selected = true;
+            p.Call("listView_KeyDown", lv, new KeyEventArgs(Keys.Delete));
+            Assert.Equal(new[] { "Einleitung", "Haftung" }, p.Items);
+            AssertSortIsIndex(p, doc);
+        });
+    }
+
+    [Fact]
+    public void LinkedFilesResolveByPrefixAndMissingOnesAreRefused()
+    {
+        TestProgram.Run(p =>
+        {
+            string links = Path.Combine(p.Folder, "Links");
+            Directory.CreateDirectory(links);
+            File.WriteAllText(Path.Combine(links, "Plan.docx"), "P");
+            File.WriteAllText(Path.Combine(links, "Anhang.rtf"), "A");
+            File.WriteAllText(Path.Combine(p.Folder, "Vorlagen", "Kopf.rtf"), "K");
+            new Ini.IniFile(Path.Combine(p.Folder, "TMMAIN.INI")).IniWriteValue("Pfade", "VERKNUEPFUNG", links);
+            AddRows(p, "4, 1, 3, 'Plan', 'X', '', '$C:\\Alt\\Plan.docx', '', NULL", "5, 1, 4, 'Anhang', 'X', '', '+Anhang.rtf', '', NULL",
+                "6, 1, 5, 'Kopf', 'X', '', 'X\\Vorlagen\\Kopf.rtf', '', NULL", "7, 1, 6, 'Fehlt', 'X', '', '$Fehlt.docx', '', NULL");
+            string doc = p.NewProject();
+            foreach (string name in new[] { "Plan", "Anhang", "Kopf", "Fehlt" }) Insert(p, name);
+            Assert.Equal(new[] { "Plan", "Anhang", "Kopf" }, p.Items);
+            Assert.Contains("Fehlt.docx", Assert.Single(p.Messages));
+            var rows = Rows(doc, "VORLAGE, WORDVRL");
+            Assert.Equal("X||X", string.Join("|", rows.Select(r => r[2])));
+            Assert.Equal("PAK", string.Concat(rows.Select(r => File.ReadAllText(Path.Combine(doc, "Dokumente", (string)r[3])))));
+            AssertSortIsIndex(p, doc);
+        });
+    }
+
+    [Fact]
+    public void KombiEntryInsertsAllItsPartsUnderTheirNames()
+    {
+        TestProgram.Run(p =>
+        {
+            AddRows(p, "4, 1, 3, 'Paket', 'X', '2', '', '', CAST('Haftung|3;Einleitung|2' AS BLOB)");
+            string doc = p.NewProject();
+            Insert(p, "Paket");
+            Assert.Equal(new[] { "Haftung", "Einleitung" }, p.Items);
+            Assert.Equal(new[] { 3, 2 }, Icons(p));
+            var rows = Rows(doc, "WORDVRL, MAKRO");
+            Assert.Equal("Formatieren", rows[0][3]);
+            Assert.Equal("Einleitung.rtf", rows[1][2]);
+            Assert.Equal("{\\rtf1 Text 2}", File.ReadAllText(Path.Combine(doc, "Dokumente", "Einleitung.rtf")));
+            AssertSortIsIndex(p, doc);
+        }, "KLARNAMEN=1");
+    }
+}
