@@ -168,7 +168,7 @@ public class ListTests
             File.WriteAllText(Path.Combine(p.Folder, "Vorlagen", "Kopf.rtf"), "K");
             new Ini.IniFile(Path.Combine(p.Folder, "TMMAIN.INI")).IniWriteValue("Pfade", "VERKNUEPFUNG", links);
             AddRows(p, "4, 1, 3, 'Plan', 'X', '', '$C:\\Alt\\Plan.docx', '', NULL", "5, 1, 4, 'Anhang', 'X', '', '+Anhang.rtf', '', NULL",
-                "6, 1, 5, 'Kopf', 'X', '', 'X\\Vorlagen\\Kopf.rtf', '', NULL", "7, 1, 6, 'Fehlt', 'X', '', '$Fehlt.docx', '', NULL");
+                "6, 1, 5, 'Kopf', 'X', '', 'X" + Path.Combine(p.Folder, "Vorlagen", "Kopf.rtf") + "', '', NULL", "7, 1, 6, 'Fehlt', 'X', '', '$Fehlt.docx', '', NULL");
             string doc = p.NewProject();
             foreach (string name in new[] { "Plan", "Anhang", "Kopf", "Fehlt" }) Insert(p, name);
             Assert.Equal(new[] { "Plan", "Anhang", "Kopf" }, p.Items);
