@@ -32,9 +32,6 @@ public class GenerateTests
     /// <summary>Presses PshGen and returns the text of the Word stand-in's window.</summary>
     private static string Generate(TestProgram p)
     {
-        // The test host runs a shadow copy of miriRix.exe; the user32 stand-in must sit beside it.
-        string so = Path.Combine(Path.GetDirectoryName(typeof(Form1).Assembly.Location), "libuser32.so");
-        if (!File.Exists(so)) File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "libuser32.so"), so);
         p.Press("PshGen");
         Form word = Application.OpenForms.Cast<Form>().Last(f => f.GetType() == typeof(Form));
         return word.Controls[0].Text.Replace('\\', '/');
