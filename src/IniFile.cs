@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Text;
 
 namespace Ini
 {
@@ -25,7 +24,7 @@ namespace Ini
         public void IniWriteValue(string Section, string Key, string Value)
         {
             string cFile = FindFile();
-            List<string> aLines = File.Exists(cFile) ? new List<string>(File.ReadAllLines(cFile, Encoding.Default)) : new List<string>();
+            List<string> aLines = File.Exists(cFile) ? new List<string>(File.ReadAllLines(cFile)) : new List<string>();
             int nSection = FindSection(aLines, Section);
             if (nSection < 0)
             {
@@ -40,7 +39,7 @@ namespace Ini
                     if (IsKey(aLines[nEnd], Key))
                     {
                         aLines[nEnd] = Key + "=" + Value;
-                        File.WriteAllLines(cFile, aLines.ToArray(), Encoding.Default);
+                        File.WriteAllLines(cFile, aLines.ToArray());
                         return;
                     }
                     nEnd++;
@@ -52,7 +51,7 @@ namespace Ini
                 }
                 aLines.Insert(nEnd, Key + "=" + Value);
             }
-            File.WriteAllLines(cFile, aLines.ToArray(), Encoding.Default);
+            File.WriteAllLines(cFile, aLines.ToArray());
         }
 
         //-----------------------------------------------------------------------------------------------------
@@ -65,7 +64,7 @@ namespace Ini
             {
                 return "";
             }
-            string[] aLines = File.ReadAllLines(cFile, Encoding.Default);
+            string[] aLines = File.ReadAllLines(cFile);
             int nSection = FindSection(aLines, Section);
             if (nSection < 0)
             {
