@@ -53,14 +53,32 @@ public class StartTests
         });
     }
 
+    /// <summary>Form1 before its constructor runs: Check_Registration is the constructor's first step.</summary>
+    private static Form1 Unstarted()
+    {
+        var main = (Form1)FormatterServices.GetUninitializedObject(typeof(Form1));
+        typeof(Form1).GetField("rm", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(main, new System.Resources.ResourceManager(typeof(docBuilderII.Ressourcen)));
+        return main;
+    }
+
+    [Fact]
+    public void NoticeChoicesRegisterAndQuitReachTheStart()
+    {
+        TestProgram.Run(p =>
+        {
+            p.Answer(TestProgram.Click("Registrieren"), TestProgram.Click("Beenden"));
+            Assert.Equal(2, Unstarted().Check_Registration());
+            Assert.Equal(3, Unstarted().Check_Registration());
+        });
+    }
+
     [Fact]
     public void EndedTrialGoesToRegistrationWhichRefuses()
     {
         TestProgram.Run(p =>
         {
             File.AppendAllText(Path.Combine(p.Folder, "TMMAIN.INI"), "[REGISTRIERUNG]\r\nINSTDAT=" + DateTime.Today.AddDays(-40).ToShortDateString() + "\r\n");
-            var main = (Form1)FormatterServices.GetUninitializedObject(typeof(Form1));
-            typeof(Form1).GetField("rm", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(main, new System.Resources.ResourceManager(typeof(docBuilderII.Ressourcen)));
+            var main = Unstarted();
             Assert.Equal(2, main.Check_Registration());
             Assert.Equal(2, main.Check_Registration());
             Assert.Equal(2, p.Messages.Count);

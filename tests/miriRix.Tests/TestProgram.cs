@@ -44,6 +44,8 @@ public sealed class TestProgram
             "2, 1, 1, 'Einleitung', 'X', '', '', ''",
             "3, 1, 2, 'Haftung', 'X', '', '', 'Formatieren'");
         Sql(Path.Combine(Source, "Texte.adt"), "UPDATE Texte SET TXT = CAST('{\\rtf1 Text ' || NR || '}' AS BLOB)");
+        // Mono's file dialog keeps its last folder and files in ~/.mono/mwf_config and fails on ones that are gone.
+        typeof(Form).Assembly.GetType("System.Windows.Forms.MWFConfig").GetMethod("RemoveAllClassValues").Invoke(null, new object[] { "FileDialog" });
         Environment.CurrentDirectory = Folder;
         Environment.SetEnvironmentVariable("Temp", Temp);
     }
