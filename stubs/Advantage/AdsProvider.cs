@@ -224,8 +224,7 @@ namespace Advantage.Data.Provider
     {
         public enum SeekType
         {
-            HardSeek,
-            SoftSeek
+            HardSeek
         }
 
         // Record locks hold within the program: "<table file>|<rowid>" and the reader holding it.
