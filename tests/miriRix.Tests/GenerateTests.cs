@@ -11,24 +11,6 @@ using Xunit;
 /// <summary>Generate (PshGen), Help (tab 6), the tree panel button and Quit.</summary>
 public class GenerateTests
 {
-    private static TreeNode Expand(TestProgram p)
-    {
-        TreeView tv = p.Get<TreeView>("TV");
-        tv.Nodes[0].Expand();
-        tv.Nodes[0].Nodes[0].Expand();
-        return tv.Nodes[0].Nodes[0];
-    }
-
-    private static void Insert(TestProgram p, params string[] names)
-    {
-        TreeNode folder = Expand(p);
-        foreach (string name in names)
-        {
-            p.Get<TreeView>("TV").SelectedNode = folder.Nodes.Cast<TreeNode>().First(n => n.Text == name);
-            p.Press("InsertTbToLst");
-        }
-    }
-
     /// <summary>Presses PshGen and returns the text of the Word stand-in's window.</summary>
     private static string Generate(TestProgram p)
     {
@@ -45,9 +27,9 @@ public class GenerateTests
             string doc = p.NewProject();
             File.WriteAllText(Path.Combine(p.Folder, "Brief.dotx"), "Briefkopf");
             TestProgram.Sql(Path.Combine(p.Source, "Texte.adt"), "INSERT INTO Texte (NR, PARNR, NF, BEZ, TXTFLD, ART, WORDVRL, WORDMAKRO) VALUES (4, 1, 0, 'Brief', 'X', '', 'X" + p.Folder + "/Brief.dotx', '')");
-            Insert(p, "Brief", "Einleitung");
+            p.Insert("Brief", "Einleitung");
             p.Get<ListView>("LV").Items[0].Selected = true;
-            Insert(p, "Haftung");
+            p.Insert("Haftung");
             Assert.Equal(new[] { "Brief", "Haftung", "Einleitung" }, p.Items);
             string text = Generate(p);
             string dok = doc + "/Dokumente/";
@@ -63,7 +45,7 @@ public class GenerateTests
         TestProgram.Run(p =>
         {
             string doc = p.NewProject();
-            Insert(p, "Haftung", "Einleitung");
+            p.Insert("Haftung", "Einleitung");
             File.Delete(Path.Combine(doc, "Dokumente", "doc-2.rtf"));
             string text = Generate(p);
             string first = doc + "/Dokumente/doc-1.rtf";
@@ -115,7 +97,7 @@ public class GenerateTests
         TestProgram.Run(p =>
         {
             p.NewProject();
-            TreeNode folder = Expand(p);
+            TreeNode folder = p.Insert();
             p.Main.tabControl1.SelectedIndex = 1;
             p.Get<TreeView>("TV").SelectedNode = folder.Nodes[0];
             AxEDOffice viewer = p.Get<AxEDOffice>("vorschau");

@@ -5,18 +5,6 @@ using Xunit;
 
 public class ListTests
 {
-    // Opens the tree down to folder Allgemein (root first, as a user would; under Mono a node
-    // below a collapsed one loads no children), selects the block and presses InsertTbToLst.
-    static void Insert(TestProgram p, string text)
-    {
-        TreeView tv = p.Get<TreeView>("TV");
-        tv.Nodes[0].Expand();
-        TreeNode folder = tv.Nodes[0].Nodes[0];
-        if (!folder.IsExpanded) folder.Expand();
-        tv.SelectedNode = folder.Nodes.Cast<TreeNode>().First(n => n.Text == text);
-        p.Press("InsertTbToLst");
-    }
-
     // tbListe's rows in SORT order: BEZ, SORT and the given columns.
     static object[][] Rows(string doc, string more = "TBNR")
     {
@@ -47,7 +35,7 @@ public class ListTests
         TestProgram.Run(p =>
         {
             string doc = p.NewProject();
-            Insert(p, "Einleitung");
+            p.Insert("Einleitung");
             Assert.Equal(new[] { "Einleitung" }, p.Items);
             var row = Rows(doc, "TBNR, WORDVRL").Single();
             Assert.Equal("doc-" + row[2] + ".rtf", row[3]);
@@ -63,8 +51,8 @@ public class ListTests
         TestProgram.Run(p =>
         {
             string doc = p.NewProject();
-            Insert(p, "Einleitung");
-            Insert(p, "Haftung");
+            p.Insert("Einleitung");
+            p.Insert("Haftung");
             p.Get<ListView>("LV").Items[0].Selected = true;
             string a = Path.Combine(p.Temp, "Anlage.docx"), b = Path.Combine(p.Temp, "Plan.rtf");
             File.WriteAllText(a, "A");
@@ -86,7 +74,7 @@ public class ListTests
         TestProgram.Run(p =>
         {
             string doc = p.NewProject();
-            Insert(p, "Einleitung");
+            p.Insert("Einleitung");
             string copy = Path.Combine(doc, "Dokumente", (string)Rows(doc, "WORDVRL")[0][2]);
             Assert.True(File.Exists(copy));
             p.Answer(TestProgram.Click("Yes"));
@@ -104,8 +92,8 @@ public class ListTests
         TestProgram.Run(p =>
         {
             string doc = p.NewProject();
-            Insert(p, "Einleitung");
-            Insert(p, "Haftung");
+            p.Insert("Einleitung");
+            p.Insert("Haftung");
             p.Press("Psh_SortUp");
             Assert.Equal(new[] { "Haftung", "Einleitung" }, p.Items);
             AssertSortIsIndex(p, doc);
@@ -121,7 +109,7 @@ public class ListTests
         TestProgram.Run(p =>
         {
             string doc = p.NewProject();
-            Insert(p, "Einleitung");
+            p.Insert("Einleitung");
             var menu = p.Get<ToolStripMenuItem>("MenuItem1");
             menu.PerformClick();
             Assert.Equal("X", Rows(doc, "VORLAGE")[0][2]);
@@ -138,8 +126,8 @@ public class ListTests
         TestProgram.Run(p =>
         {
             string doc = p.NewProject();
-            Insert(p, "Einleitung");
-            Insert(p, "Haftung");
+            p.Insert("Einleitung");
+            p.Insert("Haftung");
             var lv = p.Get<ListView>("LV");
             lv.Items[0].Selected = true;
             p.Answer(TestProgram.Click("Yes"));
@@ -170,7 +158,7 @@ public class ListTests
             AddRows(p, "4, 1, 3, 'Plan', 'X', '', '$C:\\Alt\\Plan.docx', '', NULL", "5, 1, 4, 'Anhang', 'X', '', '+Anhang.rtf', '', NULL",
                 "6, 1, 5, 'Kopf', 'X', '', 'X" + Path.Combine(p.Folder, "Vorlagen", "Kopf.rtf") + "', '', NULL", "7, 1, 6, 'Fehlt', 'X', '', '$Fehlt.docx', '', NULL");
             string doc = p.NewProject();
-            foreach (string name in new[] { "Plan", "Anhang", "Kopf", "Fehlt" }) Insert(p, name);
+            p.Insert("Plan", "Anhang", "Kopf", "Fehlt");
             Assert.Equal(new[] { "Plan", "Anhang", "Kopf" }, p.Items);
             Assert.Contains("Fehlt.docx", Assert.Single(p.Messages));
             var rows = Rows(doc, "VORLAGE, WORDVRL");
@@ -187,7 +175,7 @@ public class ListTests
         {
             AddRows(p, "4, 1, 3, 'Paket', 'X', '2', '', '', CAST('Haftung|3;Einleitung|2' AS BLOB)");
             string doc = p.NewProject();
-            Insert(p, "Paket");
+            p.Insert("Paket");
             Assert.Equal(new[] { "Haftung", "Einleitung" }, p.Items);
             Assert.Equal(new[] { 3, 2 }, Icons(p));
             var rows = Rows(doc, "WORDVRL, MAKRO");

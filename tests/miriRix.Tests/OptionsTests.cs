@@ -101,7 +101,7 @@ public class OptionsTests
         TestProgram.Run(p =>
         {
             p.NewProject();
-            ViewTests.Insert(p, 0, 1);
+            p.Insert("Einleitung", "Haftung");
             Options(p);
             p.Answer(TestProgram.PickFolder(p.Temp));
             p.Press("PshVorlagen");

@@ -122,6 +122,27 @@ public sealed class TestProgram
         return Path.Combine(Projects, name, "DOK");
     }
 
+    /// <summary>
+    /// Opens the tree down to folder Allgemein (root first, as a user does: under Mono a node below
+    /// a collapsed one loads no children), inserts the named blocks with InsertTbToLst and puts the
+    /// focus on the list.
+    /// </summary>
+    public TreeNode Insert(params string[] names)
+    {
+        TreeView tv = Get<TreeView>("TV");
+        tv.Nodes[0].Expand();
+        TreeNode folder = tv.Nodes[0].Nodes[0];
+        if (!folder.IsExpanded) folder.Expand();
+        foreach (string name in names)
+        {
+            tv.SelectedNode = folder.Nodes.Cast<TreeNode>().First(n => n.Text == name);
+            Press("InsertTbToLst");
+        }
+        Get<ListView>("LV").Focus();
+        Application.DoEvents();
+        return folder;
+    }
+
     public void Answer(params Action<Form>[] steps)
     {
         foreach (var step in steps) answers.Enqueue(step);

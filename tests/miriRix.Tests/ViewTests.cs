@@ -6,23 +6,6 @@ using Xunit;
 
 public class ViewTests
 {
-    /// <summary>Inserts the blocks (tree children of 'Allgemein' by position) as a user does.</summary>
-    internal static TreeNode Insert(TestProgram p, params int[] blocks)
-    {
-        var tv = p.Get<TreeView>("TV");
-        tv.Nodes[0].Expand();
-        TreeNode folder = tv.Nodes[0].Nodes[0];
-        folder.Expand();
-        foreach (int n in blocks)
-        {
-            tv.SelectedNode = folder.Nodes[n];
-            p.Press("InsertTbToLst");
-        }
-        p.Get<ListView>("LV").Focus();
-        Application.DoEvents();
-        return folder;
-    }
-
     static RichTextBox Box(AxEDOffice viewer)
     {
         return (RichTextBox)TestProgram.Private(viewer, "box");
@@ -34,7 +17,7 @@ public class ViewTests
         TestProgram.Run(p =>
         {
             string doc = p.NewProject();
-            TreeNode folder = Insert(p, 0);
+            TreeNode folder = p.Insert("Einleitung");
             var viewer = p.Get<AxEDOffice>("vorschau");
             p.Call("listView_MouseDoubleClick", p.Get<ListView>("LV"), new MouseEventArgs(MouseButtons.Left, 2, 0, 0, 0));
             Assert.Equal(1, p.Main.tabControl1.SelectedIndex);
@@ -64,7 +47,7 @@ public class ViewTests
         TestProgram.Run(p =>
         {
             string doc = p.NewProject();
-            Insert(p, 0, 1);
+            p.Insert("Einleitung", "Haftung");
             TestProgram.Sql(Path.Combine(doc, "tbListe.adt"), "UPDATE tbListe SET DATUM = '01.02.2024 10:00' WHERE BEZ = 'Haftung'");
             p.Get<ListView>("LV").Items[1].Selected = true;
             p.Main.tabControl1.SelectedTab = p.Get<TabPage>("tabPage5");
