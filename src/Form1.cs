@@ -443,7 +443,6 @@ namespace miriRix
 
                 Ini.IniFile myIni = new Ini.IniFile(glcAktDokument + "\\TMPROJEKT.INI");
                 
-                myIni.IniWriteValue("Pfade", "QUELLE",cPath);
 
                 string cFile = Path.GetFileName(myDialog.FileName);
                 // The last four characters (".adt") are cut off to get the table name.
@@ -458,7 +457,8 @@ namespace miriRix
                         return;
                     }
                 }
-                // Only an accepted name updates the INI entry and the globals.
+                // Only an accepted name updates the INI entries and the globals.
+                myIni.IniWriteValue("Pfade", "QUELLE",cPath);
                 myIni.IniWriteValue("Datenbank", "Name",cDatabase);
                 myIni = null;
                 glcQuellPfad = cPath;
@@ -1081,7 +1081,7 @@ namespace miriRix
         //------
         private bool tbListe_Fill_Dateien(string cItem)
         {
-            if (LV.FindItemWithText(cItem) != null)
+            if (LV.FindItemWithText(Path.GetFileNameWithoutExtension(cItem)) != null)
             {
                     DialogResult d1 = MessageBox.Show(rm.GetString("msg_tb_vorhanden"),rm.GetString("msg_attention"), MessageBoxButtons.YesNo, MessageBoxIcon.Question);
                     if (d1 == DialogResult.No)
@@ -3075,7 +3075,7 @@ namespace miriRix
                     break;
                 case "tabPage4":
                     // The options page is guarded by PASSWORT from tmmain.ini. A cancelled
-                    // password dialog returns to the first page.
+                    // password dialog returns to the first page once the tab change has finished.
                     string cPass = GetMyiniEintrag(2).TrimEnd().ToUpper();
 
                     if (cPass.TrimEnd().Length>0)
@@ -3087,7 +3087,7 @@ namespace miriRix
                         }
                         else
                         {
-                            tabControl1.SelectedIndex = 0;
+                            BeginInvoke((MethodInvoker)(() => tabControl1.SelectedIndex = 0));
                             return;
                         }
                     }
@@ -3454,6 +3454,8 @@ namespace miriRix
         {
             if (OpenDokument())
             {
+                LoadValues();
+                FillTV();
             FillTab1();
                 IniFile myIni;
                 string cPath = Directory.GetCurrentDirectory();
@@ -3591,6 +3593,7 @@ namespace miriRix
                     LvItem= LV.GetItemAt(e.Location.X, e.Location.Y);
                     if (LvItem != null)
                     {
+                        LvItem.Selected = true;
                         AdsConnection myConnect = new AdsConnection();
                         myConnect.ConnectionString = @"data source= " + glcAktDokument + "; ServerType=LOCAL";
                         myConnect.Open();

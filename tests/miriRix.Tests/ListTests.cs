@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 
@@ -65,6 +66,10 @@ public class ListTests
             Assert.Equal(new object[] { "Anlage", 1L, rows[1][2], "7", "doc-" + rows[1][2] + ".docx" }, rows[1]);
             Assert.Equal("B", File.ReadAllText(Path.Combine(doc, "Dokumente", "doc-" + rows[2][2] + ".rtf")));
             AssertSortIsIndex(p, doc);
+            p.Answer(TestProgram.PickFile(a), TestProgram.Click("No"));
+            p.Press("OpenFile");
+            Assert.Equal(new[] { TestProgram.Text("msg_tb_vorhanden") }, p.Messages);
+            Assert.Equal(4, p.Items.Length);
         }, "EXTERNDOC=1");
     }
 
@@ -103,20 +108,35 @@ public class ListTests
         });
     }
 
+    // A right-click on the list's row, raised as the list raises it.
+    static void RightClick(ListView lv, int row)
+    {
+        var at = lv.Items[row].Bounds.Location;
+        typeof(Control).GetMethod("OnMouseDown", BindingFlags.Instance | BindingFlags.NonPublic)
+            .Invoke(lv, new object[] { new MouseEventArgs(MouseButtons.Right, 1, at.X + 2, at.Y + 2, 0) });
+    }
+
     [Fact]
-    public void ContextMenuTogglesTemplateFlagAndIcon()
+    public void ContextMenuTogglesTemplateFlagAndIconOfClickedRow()
     {
         TestProgram.Run(p =>
         {
             string doc = p.NewProject();
-            p.Insert("Einleitung");
+            p.Insert("Einleitung", "Haftung");
+            var lv = p.Get<ListView>("LV");
             var menu = p.Get<ToolStripMenuItem>("MenuItem1");
+            lv.SelectedItems.Clear();
+            RightClick(lv, 1);
+            Assert.False(menu.Checked);
             menu.PerformClick();
-            Assert.Equal("X", Rows(doc, "VORLAGE")[0][2]);
-            Assert.Equal(6, Icons(p)[0]);
+            Assert.Equal("|X", string.Join("|", Rows(doc, "VORLAGE").Select(r => r[2])));
+            Assert.Equal(new[] { 2, 6 }, Icons(p));
+            lv.Items[0].Selected = true;
+            RightClick(lv, 1);
+            Assert.True(menu.Checked);
             menu.PerformClick();
-            Assert.Equal("", Rows(doc, "VORLAGE")[0][2]);
-            Assert.Equal(2, Icons(p)[0]);
+            Assert.Equal("|", string.Join("|", Rows(doc, "VORLAGE").Select(r => r[2])));
+            Assert.Equal(new[] { 2, 2 }, Icons(p));
         });
     }
 

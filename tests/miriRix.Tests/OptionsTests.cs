@@ -21,6 +21,8 @@ public class OptionsTests
             string ini = Path.Combine(p.Folder, "TMMAIN.INI");
             p.Answer(TestProgram.Fill("OK", "Code", "FALSCH"));
             Assert.Same(p.Get<TabPage>("tabPage1"), Options(p));
+            Assert.True(p.Get<TabPage>("tabPage1").Visible);
+            Assert.False(p.Get<TabPage>("tabPage4").Visible);
             p.Answer(TestProgram.Fill("OK", "Code", "GEHEIM"));
             Assert.Same(p.Get<TabPage>("tabPage4"), Options(p));
             Assert.Equal("Alt", p.Get<TextBox>("Makroname").Text);
@@ -78,10 +80,11 @@ public class OptionsTests
     {
         TestProgram.Run(p =>
         {
-            p.NewProject();
+            string doc = p.NewProject();
             string old1 = Path.Combine(p.Projects, "P1", "ALT1"), old2 = Path.Combine(p.Projects, "P1", "ALT2");
             OldTbListe(old1);
             OldTbListe(old2);
+            File.Copy(Path.Combine(doc, "TMPROJEKT.INI"), Path.Combine(old2, "TMPROJEKT.INI"));
             Options(p);
             p.Answer(TestProgram.PickFile(Path.Combine(old1, "tbListe.adt")));
             p.Press("button5");

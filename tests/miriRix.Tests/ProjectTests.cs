@@ -71,9 +71,11 @@ public class ProjectTests
             p.Main.Dispose();
             p.Start();
             p.Answer(TestProgram.PickFile(Path.Combine(doc, "tbListe.adt")), TestProgram.Click("OK"));
+            Assert.Empty(p.Get<TreeView>("TV").Nodes);
             p.Press("PshOpenDok");
             Assert.Equal(new[] { "NR=TBNR", "SORT=SORT" }, File.ReadAllLines(Path.Combine(doc, "tbListe.adi")));
             Assert.Equal(new[] { "Einleitung" }, p.Items);
+            Assert.Equal("Allgemein", p.Get<TreeView>("TV").Nodes[0].Nodes[0].Text);
             Assert.Equal("Pumpe", p.Get<ListView>("lvZeichnungen").Items[0].Text);
             Assert.Equal(Path.Combine(p.Projects, "P1"), p.Ini(Path.Combine(p.Folder, "TMMAIN.INI"), "Pfade", "AKTPROJEKT"));
             Assert.True(p.Main.tabControl1.Enabled);
@@ -109,6 +111,7 @@ public class ProjectTests
             p.Press("PshChangeDb");
             Assert.Equal(2, p.Messages.Count);
             Assert.Equal("Texte", p.Ini(Path.Combine(doc, "TMPROJEKT.INI"), "Datenbank", "Name"));
+            Assert.Equal(p.Source, p.Ini(Path.Combine(doc, "TMPROJEKT.INI"), "Pfade", "QUELLE"));
             Assert.Equal("Texte", p.Get<TreeView>("TV").Nodes[0].Text);
         });
     }
