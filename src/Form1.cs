@@ -1028,7 +1028,7 @@ namespace miriRix
             // The duplicate check compares list text and is skipped when DOUBLEOK is set.
             if (!gllDoubleOk)
             {
-                if (LV.FindItemWithText(cValue) != null)
+                if (LV.Items.Count > 0 && LV.FindItemWithText(cValue, true, 0, false) != null)
                 {
                     DialogResult d1 = MessageBox.Show(rm.GetString("msg_tb_vorhanden"), rm.GetString("msg_attention"), MessageBoxButtons.YesNo, MessageBoxIcon.Question);
                     if (d1 == DialogResult.No)
@@ -1081,7 +1081,7 @@ namespace miriRix
         //------
         private bool tbListe_Fill_Dateien(string cItem)
         {
-            if (LV.FindItemWithText(Path.GetFileNameWithoutExtension(cItem)) != null)
+            if (LV.Items.Count > 0 && LV.FindItemWithText(Path.GetFileNameWithoutExtension(cItem), true, 0, false) != null)
             {
                     DialogResult d1 = MessageBox.Show(rm.GetString("msg_tb_vorhanden"),rm.GetString("msg_attention"), MessageBoxButtons.YesNo, MessageBoxIcon.Question);
                     if (d1 == DialogResult.No)
@@ -1235,21 +1235,20 @@ namespace miriRix
 
 
 
-            // aDatei[1] is the text after the first dot. With gllKlar off, "db_Text.rtf" and TBNR
-            // 17 give "doc-17.rtf"; "a.b.rtf" gives extension "b". When gllCopy is set, a name
-            // without a dot throws IndexOutOfRangeException.
-            string[] aDatei = cDatei2.Split('.');
+            // cExt is the extension after the last dot. With gllKlar off, "db_Text.rtf" and TBNR
+            // 17 give "doc-17.rtf"; "a.b.rtf" gives ".rtf", a name without a dot none.
+            string cExt = Path.GetExtension(cDatei2);
             string cAddDat;
             //-----------------------------------------------------------------
             if (gllCopy)  // Kopie?
             {
                                 if (gllKlar)
                                 {
-                                    cAddDat = LvItem.Text.TrimEnd() + "." + aDatei[1];
+                                    cAddDat = LvItem.Text.TrimEnd() + cExt;
                                 }
                                 else
                                     {
-                                        cAddDat = "doc-" + thisReader["TBNR"].ToString().TrimEnd() + "." + aDatei[1];
+                                        cAddDat = "doc-" + thisReader["TBNR"].ToString().TrimEnd() + cExt;
                                     }
 
             }
@@ -1640,6 +1639,7 @@ namespace miriRix
             if (!myReader.HasRows)
             {
                 myReader.Close();
+                myConnect.Close();
                 return;
             }
             myReader.Read();
@@ -1913,6 +1913,8 @@ namespace miriRix
                     catch
                     {
                         MessageBox.Show(rm.GetString("msg_no_word"),"Error W2001",MessageBoxButtons.OK,MessageBoxIcon.Hand);
+                        myReader.Close();
+                        myConnect.Close();
                         return;
                     }
 
@@ -1973,6 +1975,8 @@ namespace miriRix
                     string myError = rm.GetString("msg_worddoc") + " " + cDoc + " " + rm.GetString("msg_no_angelegt") + "\r\n";
                     myError = myError + rm.GetString("msg_proof_samename");
                     MessageBox.Show(myError,rm.GetString("msg_write_error"),MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                    myReader.Close();
+                    myConnect.Close();
                     return;
                 }
 
@@ -2299,7 +2303,7 @@ namespace miriRix
             // The blob holds entries "Bez|Nr" separated by ';'. "Intro|12;Scope|15" gives two list
             // items: Intro with tag "12" and Scope with tag "15". Each tag is a source NR that
             // TbListe_Save looks up.
-            System.Array  aTexte=CorrectedTexts.Split(";".ToCharArray());
+            System.Array  aTexte=CorrectedTexts.Split(";".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
 
 
             //-------------------------------------------------------------
@@ -2311,8 +2315,9 @@ namespace miriRix
             foreach (string cTexte in aTexte)
             {
                 line=cTexte.ToString();
-                // Every entry needs a '|'. An entry without one, including an empty entry after a
-                // trailing ';', makes GetValue(1) throw outside the try below.
+                // Every entry needs a '|'; empty entries, such as after a trailing ';', are left
+                // out by the split above. An entry without one makes GetValue(1) throw outside the
+                // try below.
                 cTeile = line.Split("|".ToCharArray());
                 myLVItem = new ListViewItem();
                 myLVItem.Text = cTeile.GetValue(0).ToString();
@@ -2968,9 +2973,11 @@ namespace miriRix
                 // item pushed down SORT 3.
                 thisCommand.CommandText = "UPDATE tbListe SET SORT = SORT-1 Where TBNR = " + Convert.ToInt32(cTbNr);
                 AdsDataReader thisReader = thisCommand.ExecuteReader();
+                thisReader.Close();
                 thisCommand.CommandText = "UPDATE tbListe SET SORT = SORT+1 Where TBNR = " + Convert.ToInt32(cTbNr2);
                 thisReader = thisCommand.ExecuteReader();
                 thisReader.Close();
+                myConnect.Close();
             }
         }
 
@@ -3002,9 +3009,11 @@ namespace miriRix
                 // one, assuming SORT equals the list index.
                 thisCommand.CommandText = "UPDATE tbListe SET SORT = SORT+1 Where TBNR = " + Convert.ToInt32(cTbNr);
                 AdsDataReader thisReader = thisCommand.ExecuteReader();
+                thisReader.Close();
                 thisCommand.CommandText = "UPDATE tbListe SET SORT = SORT-1 Where TBNR = " + Convert.ToInt32(cTbNr2);
                 thisReader = thisCommand.ExecuteReader();
                 thisReader.Close();
+                myConnect.Close();
             }
         }
 
@@ -3829,6 +3838,8 @@ namespace miriRix
 	        {
                 MessageBox.Show(rm.GetString("msg_nosave_vs"));
 	        }
+            mOld.Close();
+            myConnect.Close();
 
 	        return true;
         }

@@ -86,9 +86,9 @@ namespace miriRix
                 // set.
                 if (Projektvorlage.Text.Length > 0 && Form1.gllCopy)
                 {
+                    AdsConnection myvcon = new AdsConnection();
                     try
                     {
-                        AdsConnection myvcon = new AdsConnection();
                         AdsCommand myvcom;
                         AdsDataReader myvrea;
 
@@ -129,6 +129,7 @@ namespace miriRix
                             }
 
                         }
+                        myvrea.Close();
             
                     }
                     catch 
@@ -137,6 +138,10 @@ namespace miriRix
                         MessageBox.Show ( rm.GetString ( "msg_no_kopie" ) , "Error 1023");
                         Close();
                         return;
+                    }
+                    finally
+                    {
+                        myvcon.Close();
                     }
 
                     // Any collected error ends the dialog before the databases are copied or the

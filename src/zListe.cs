@@ -205,8 +205,12 @@ namespace miriRix
 
         private void Click_Psh_HoleEintraege(object sender, EventArgs e)
         {
+            // An edited entry keeps its locked name and number.
+            if (lNeu)
+            {
             Komponente.Text     = cKomponente;
             ZNr.Text            = cZNr;
+            }
             Tabelle.Focus();
         }
 

@@ -171,11 +171,11 @@ public class ListTests
         {
             string links = Path.Combine(p.Folder, "Links");
             Directory.CreateDirectory(links);
-            File.WriteAllText(Path.Combine(links, "Plan.docx"), "P");
-            File.WriteAllText(Path.Combine(links, "Anhang.rtf"), "A");
+            File.WriteAllText(Path.Combine(links, "Plan.v2.docx"), "P");
+            File.WriteAllText(Path.Combine(links, "Anhang"), "A");
             File.WriteAllText(Path.Combine(p.Folder, "Vorlagen", "Kopf.rtf"), "K");
             new Ini.IniFile(Path.Combine(p.Folder, "TMMAIN.INI")).IniWriteValue("Pfade", "VERKNUEPFUNG", links);
-            AddRows(p, "4, 1, 3, 'Plan', 'X', '', '$C:\\Alt\\Plan.docx', '', NULL", "5, 1, 4, 'Anhang', 'X', '', '+Anhang.rtf', '', NULL",
+            AddRows(p, "4, 1, 3, 'Plan', 'X', '', '$C:\\Alt\\Plan.v2.docx', '', NULL", "5, 1, 4, 'Anhang', 'X', '', '+Anhang', '', NULL",
                 "6, 1, 5, 'Kopf', 'X', '', 'X" + Path.Combine(p.Folder, "Vorlagen", "Kopf.rtf") + "', '', NULL", "7, 1, 6, 'Fehlt', 'X', '', '$Fehlt.docx', '', NULL");
             string doc = p.NewProject();
             p.Insert("Plan", "Anhang", "Kopf", "Fehlt");
@@ -184,6 +184,7 @@ public class ListTests
             var rows = Rows(doc, "VORLAGE, WORDVRL");
             Assert.Equal("X||X", string.Join("|", rows.Select(r => r[2])));
             Assert.Equal("PAK", string.Concat(rows.Select(r => File.ReadAllText(Path.Combine(doc, "Dokumente", (string)r[3])))));
+            Assert.Equal(new[] { ".docx", "", ".rtf" }, rows.Select(r => Path.GetExtension((string)r[3])));
             AssertSortIsIndex(p, doc);
         });
     }
@@ -193,7 +194,7 @@ public class ListTests
     {
         TestProgram.Run(p =>
         {
-            AddRows(p, "4, 1, 3, 'Paket', 'X', '2', '', '', CAST('Haftung|3;Einleitung|2' AS BLOB)");
+            AddRows(p, "4, 1, 3, 'Paket', 'X', '2', '', '', CAST('Haftung|3;Einleitung|2;' AS BLOB)");
             string doc = p.NewProject();
             p.Insert("Paket");
             Assert.Equal(new[] { "Haftung", "Einleitung" }, p.Items);

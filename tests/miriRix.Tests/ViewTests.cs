@@ -91,7 +91,7 @@ public class ViewTests
 
             list.SelectedItems.Clear();
             list.Items[0].Selected = true;
-            p.Answer(TestProgram.Fill("Speichern", "Tabelle", "7"));
+            p.Answer(f => { TestProgram.Click("Auswahl übernehmen")(f); TestProgram.Fill("Speichern", "Tabelle", "7")(f); });
             p.Press("button7");
             Assert.Equal("Pumpe|A|7", Items(p).Split(';')[0]);
 
