@@ -238,8 +238,8 @@ namespace miriRix
         //------
         private Word.Application GetWordObjekt(bool lStart)
         {
-            int v = 0;
-            int w = 0;
+            int nAttach = 0;
+            int nTries = 0;
             // A new instance is created only when no WINWORD process exists. Otherwise the running
             // one is attached through the Running Object Table.
             if (System.Diagnostics.Process.GetProcessesByName("WINWORD").Length == 0)    // Word_Instanzen? Wenn Nein starte Word
@@ -265,19 +265,19 @@ namespace miriRix
                 {
                     try
                     {
-                        v = 1;
+                        nAttach = 1;
                         Word.Application originalOfficeInstance = (Word.Application)Marshal.GetActiveObject("Word.Application");
-                        v = 0;
+                        nAttach = 0;
                         return originalOfficeInstance;
                     }
                     catch (Exception ex)
                     {
-                        // v stays 1 only when GetActiveObject itself threw; any other error is
-                        // shown at once.
-                        if (v == 1)
+                        // nAttach stays 1 only when GetActiveObject itself threw; any other error
+                        // is shown at once.
+                        if (nAttach == 1)
                         {
-                            w = w + 1;
-                            if (w < 20)
+                            nTries = nTries + 1;
+                            if (nTries < 20)
                             {
                                 Thread.Sleep(500);
                                 Activate();
@@ -368,18 +368,18 @@ namespace miriRix
         //------
         private void Word_Insert_Zeichnungen(string cText, byte nTab, string cDokument)
         {
-            int v = 0;
-            int w = 0;
+            int nAttach = 0;
+            int nTries = 0;
             Activate();
             for(;;)
             {
                 try
                 {
-                v = 1;
+                nAttach = 1;
                 Word.Application originalOfficeInstance = (Word.Application)Marshal.GetActiveObject("Word.Application");
-                // v is reset right after attaching, so failures from Documents.Item or Run are
-                // shown at once and not retried.
-                v = 0;
+                // nAttach is reset right after attaching, so failures from Documents.Item or Run
+                // are shown at once and not retried.
+                nAttach = 0;
                 originalOfficeInstance.Documents.Item(cDokument).Activate();
                 originalOfficeInstance.Visible = true;
                 // Application.Run takes a macro name and up to 30 arguments. The two real
@@ -399,10 +399,10 @@ namespace miriRix
                 }
                 catch (Exception ex)
                 {
-                    if (v == 1)
+                    if (nAttach == 1)
                     {
-                        w = w + 1;
-                        if (w < 20)
+                        nTries = nTries + 1;
+                        if (nTries < 20)
                         {
                             Thread.Sleep(500);
                             Activate();
@@ -1857,10 +1857,10 @@ namespace miriRix
             }
             mWord.Visible = true;
             string appPath = Directory.GetCurrentDirectory();
-            object object17 = System.Type.Missing;
+            object oInstall = System.Type.Missing;
             // db_IncludeText, called below, is expected from db-2.dot, so the add-in is loaded
             // before the first Run.
-            mWord.AddIns.Add(appPath + "\\db-2.dot", ref object17);
+            mWord.AddIns.Add(appPath + "\\db-2.dot", ref oInstall);
 
             //---------------------------------------------
             // Dokument Neues Fenterdokument
@@ -2069,30 +2069,7 @@ namespace miriRix
             {
                 try
                 {
-                    object object22 = System.Type.Missing;
-                    object object21 = System.Type.Missing;
-                    object object20 = System.Type.Missing;
-                    object object19 = System.Type.Missing;
-                    object object18 = System.Type.Missing;
-                    object object17_ = System.Type.Missing;
-                    object object16 = System.Type.Missing;
-                    object object15 = System.Type.Missing;
-                    object object14 = System.Type.Missing;
-                    object object13 = System.Type.Missing;
-                    object object12 = System.Type.Missing;
-                    object object11 = System.Type.Missing;
-                    object object10 = System.Type.Missing;
-                    object object9 = System.Type.Missing;
-                    object object8 = System.Type.Missing;
-                    object object7 = System.Type.Missing;
-                    object object6 = System.Type.Missing;
-                    object object5 = System.Type.Missing;
-                    object object4 = System.Type.Missing;
-                    object object3 = System.Type.Missing;
-                    object object2 = System.Type.Missing;
-                    object object1 = System.Type.Missing;
-                    object object0 = System.Type.Missing;
-                    mWord.Run(cMakroName.TrimEnd(), object0, object1, object2, object3, object4, object5, object6, object7, object8, object9, object10, object11, object12, object13, object14, object15, object16, object17_, object18, object19, object20, object21, object22);
+                    mWord.Run(cMakroName.TrimEnd());
                 }
                 catch
                 {
@@ -2358,13 +2335,13 @@ namespace miriRix
         {
 	        //------------------------------- CheckVersion
             string sVersion = Environment.Version.ToString();
-            string a = sVersion.Replace(".","").TrimEnd();
+            string cDigits = sVersion.Replace(".","").TrimEnd();
             // The dots are removed and the digits compared as one number. "4.0.30319.269" becomes
             // 4030319269, the minimum accepted. A version such as "4.0.30319.18408" becomes
             // 403031918408, which exceeds UInt32.MaxValue (4294967295), so Convert.ToUInt32 throws
             // OverflowException for it.
-            UInt32 a32 = Convert.ToUInt32(a);
-	        if (a32< 4030319269)
+            UInt32 nVersion = Convert.ToUInt32(cDigits);
+	        if (nVersion< 4030319269)
 	        {
                 string cMessage = rm.GetString("msg_wrong_framework") + "\r\n\r\n";
                 cMessage = cMessage + rm.GetString("msg_framework_found") + " " + sVersion.ToString() + "\r\n";
@@ -2740,17 +2717,17 @@ namespace miriRix
                 }
                 else
                 {
-                    bool bool0;
+                    bool lVorlage;
                     string cDatei = cVorlage.Substring(0, 1);
                     if ((cDatei == "X") | (cDatei == "$"))
                     {
-                        bool0 = true;
+                        lVorlage = true;
                     }
                     else
                     {
-                        bool0 = false;
+                        lVorlage = false;
                     }
-                    return bool0;
+                    return lVorlage;
                 }
             }
 
@@ -3146,9 +3123,9 @@ namespace miriRix
             Word.Application mWord = GetWordObjekt(false);
             if (mWord == null) return;
             string appPath = Directory.GetCurrentDirectory();
-            object object19 = System.Type.Missing;
+            object oInstall = System.Type.Missing;
             // db_InsertTabelle is called below, so db-2.dot is added before the first Run.
-            mWord.AddIns.Add(appPath + "\\db-2.dot", ref object19);
+            mWord.AddIns.Add(appPath + "\\db-2.dot", ref oInstall);
 
 
             // If the document is not open, it is opened from the folder shown in Projektname,
