@@ -2564,12 +2564,11 @@ namespace miriRix
             }
         }
 
-        private void TV_Expanded(object sender, System.Windows.Forms.TreeViewCancelEventArgs e)
+        private void TV_BeforeExpand(object sender, System.Windows.Forms.TreeViewCancelEventArgs e)
         {
             //-------------------------------
            e.Node.SelectedImageIndex = 1;
-            // This runs on BeforeExpand. Children are rebuilt on every expand, replacing the
-            // placeholder or the earlier list.
+            // Children are rebuilt on every expand, replacing the placeholder or the earlier list.
             e.Node.ImageIndex=1;
             // The root node's children come from FillTV and are kept.
             if (e.Node.Text != ctmDatabase)
@@ -2731,7 +2730,7 @@ namespace miriRix
                 }
             }
 
-        private void TV_Collapsed(object sender, System.Windows.Forms.TreeViewCancelEventArgs e)
+        private void TV_BeforeCollapse(object sender, System.Windows.Forms.TreeViewCancelEventArgs e)
         { 
             e.Node.SelectedImageIndex = 0;
             e.Node.ImageIndex=0;
@@ -3536,7 +3535,7 @@ namespace miriRix
             }
         }
 
-        private void button1_Click(object sender, System.EventArgs e)
+        private void Click_ImportExcel(object sender, System.EventArgs e)
         {
             ImportfromExcel();
         }
@@ -3707,7 +3706,7 @@ namespace miriRix
                 }
             }
         }
-        private void Click_test(object sender, System.EventArgs e)
+        private void Click_UpdateDb(object sender, System.EventArgs e)
         {
             UpdateDb("");
         }
@@ -4039,8 +4038,8 @@ namespace miriRix
             this.TV.FullRowSelect = true;
             this.TV.HideSelection = false;
             this.TV.Name = "TV";
-            this.TV.BeforeCollapse += new System.Windows.Forms.TreeViewCancelEventHandler(this.TV_Collapsed);
-            this.TV.BeforeExpand += new System.Windows.Forms.TreeViewCancelEventHandler(this.TV_Expanded);
+            this.TV.BeforeCollapse += new System.Windows.Forms.TreeViewCancelEventHandler(this.TV_BeforeCollapse);
+            this.TV.BeforeExpand += new System.Windows.Forms.TreeViewCancelEventHandler(this.TV_BeforeExpand);
             this.TV.AfterSelect += new System.Windows.Forms.TreeViewEventHandler(this.TV_AfterSelect);
             this.TV.Enter += new System.EventHandler(this.TV_Enter_Focus);
             this.TV.NodeMouseDoubleClick += new System.Windows.Forms.TreeNodeMouseClickEventHandler(this.TV_NodeMouseDoubleClick);
@@ -4247,7 +4246,7 @@ namespace miriRix
             resources.ApplyResources(this.button8, "button8");
             this.button8.Name = "button8";
             this.button8.UseVisualStyleBackColor = true;
-            this.button8.Click += new System.EventHandler(this.button1_Click);
+            this.button8.Click += new System.EventHandler(this.Click_ImportExcel);
             // 
             // button9
             // 
@@ -4343,7 +4342,7 @@ namespace miriRix
             resources.ApplyResources(this.button5, "button5");
             this.button5.Name = "button5";
             this.button5.UseVisualStyleBackColor = true;
-            this.button5.Click += new System.EventHandler(this.Click_test);
+            this.button5.Click += new System.EventHandler(this.Click_UpdateDb);
             // 
             // grpBox1
             // 
@@ -4542,7 +4541,7 @@ namespace miriRix
             resources.ApplyResources(this.Btn_Support, "Btn_Support");
             this.Btn_Support.Name = "Btn_Support";
             this.Btn_Support.UseVisualStyleBackColor = true;
-            this.Btn_Support.Click += new System.EventHandler(this.button6_Click);
+            this.Btn_Support.Click += new System.EventHandler(this.Btn_Support_Click);
             // 
             // BtnWeb
             // 
@@ -4764,7 +4763,7 @@ namespace miriRix
             System.Diagnostics.Process.Start("http://www.vendor.example/startseite/docbuilder-ii");
         }
 
-        private void button6_Click(object sender, EventArgs e)
+        private void Btn_Support_Click(object sender, EventArgs e)
         {
             System.Diagnostics.Process.Start("http://www.vendor.example/support/");
         }
