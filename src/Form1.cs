@@ -203,8 +203,6 @@ namespace miriRix
         {
 
             AdsConnection myConnection = new AdsConnection();
-            string cTemp = System.Environment.GetEnvironmentVariable("Temp");
-            string cTempPath = cTemp + "\\tm_Text.rtf";
 
             myConnection.ConnectionString = @"data source= " + cPfad + "; ServerType=LOCAL";
 
@@ -645,15 +643,12 @@ namespace miriRix
             string input = null;
             string cDaten = "";
             string[] cTrenner;
-            string cKomponente, cBez, cWErt,cDatenFeld,cLfdZ;
-            int x = 1;
+            string cKomponente, cBez, cWert,cDatenFeld,cLfdZ;
             int j;
             int anz = 0;
             while ((input = fReader.ReadLine()) != null)
             {
-                cTrenner = input.Split('|');
                 cDaten = cDaten  + input+"/r/n";
-                x = x + 1;
             }
             // Splitting is done on the joined text of the whole file. Record boundaries therefore
             // come from the count of '|' fields, not from line ends.
@@ -664,18 +659,18 @@ namespace miriRix
             // never read. A record starting at j needs j+4 < anz, otherwise
             // IndexOutOfRangeException.
             j = 1;
-            string cLVBez,cLDatum;
+            string cLVBez;
             while (j < anz)
             {
                 //--------------------------------------------------------
             cKomponente = cTrenner[j].Trim();
             cBez = cTrenner[j + 1].Trim();
-            cWErt  = cTrenner[j + 2].Trim();
+            cWert  = cTrenner[j + 2].Trim();
             // With a value, the name column gets two lines: name "Pump" and value "DN50" give
             // "Pump \r\nDN50".
-            if (cWErt.Length > 0)
+            if (cWert.Length > 0)
             {
-                cLVBez = cBez + " \r\n" + cWErt;
+                cLVBez = cBez + " \r\n" + cWert;
             }
             else
             {
@@ -684,11 +679,11 @@ namespace miriRix
             cDatenFeld = cTrenner[j + 4].Trim();
             cLfdZ = cTrenner[j + 3].Trim();
             //-------------- Data Corrections ------------------------------
-            if ((cDatenFeld.Substring(0).ToUpper()=="NO DEFAULT CODE!"))
+            if ((cDatenFeld.ToUpper()=="NO DEFAULT CODE!"))
             {
                 cDatenFeld = "";
             }
-            if (cLfdZ.Substring(0).ToUpper()=="NO DEFAULT CODE!")
+            if (cLfdZ.ToUpper()=="NO DEFAULT CODE!")
             {
                 cLfdZ = "";
             }
@@ -765,7 +760,6 @@ namespace miriRix
             nFile.Title = rm.GetString("msg_vkp_doc_title");
             if (nFile.ShowDialog()==DialogResult.OK)
             {
-                string cItem = nFile.FileName;
                 // Each file is inserted after the current selection, which moves to it, so the
                 // chosen order is kept.
                 foreach (string cValue in nFile.FileNames)
@@ -1112,7 +1106,7 @@ namespace miriRix
             LV.Items[myLVItem.Index].ImageIndex = 7;
             LV.Items[myLVItem.Index].EnsureVisible();
 
-            bool lResult = TbListe_Save2(cItem, cDatei, false, myLVItem, "7", "",false);
+            TbListe_Save2(cItem, cDatei, false, myLVItem, "7", "",false);
             LV.Focus();
             return true;
 
@@ -1295,7 +1289,6 @@ namespace miriRix
             bool nOk;
             int iTbNr, oIndex;
             string cTag;
-            string cEdit = "";
             // SORT is rewritten to the list position for the new item and every item below it,
             // which keeps SORT equal to the ListView index. Example: inserting at index 2 of a
             // list that now has 6 items sets SORT 2..5 on those four rows; rows above keep theirs.
@@ -1314,7 +1307,6 @@ namespace miriRix
                     try
                     {
                         oIndex = LV.Items[n].Index;
-                        cEdit = cEdit + "TbNr.: " + iTbNr.ToString().TrimEnd() + " / "+LV.Items[n].Text.TrimEnd() + " /  "+ thisReader["BEZ"].ToString().TrimEnd() + " / " + oIndex.ToString().TrimEnd() +"\n\r";
                         thisReader.LockRecord();
                         thisReader.SetValue(1, oIndex);
                         thisReader.UnlockRecord();
@@ -1632,7 +1624,6 @@ namespace miriRix
             AdsDataReader myReader = myCommand.ExecuteReader();
             lvZeichnungen.Focus();
             string cTabNr,cNr,cBez;
-            string cBez_alt = "";
             string cTbNr = "";
 
             //------------------------------------------------
@@ -1643,11 +1634,10 @@ namespace miriRix
                 return;
             }
             myReader.Read();
-            string cTbNrNew = myReader["TABNR"].ToString().TrimEnd();
+            string cTabNrListe = myReader["TABNR"].ToString().TrimEnd();
             string cNr_alt = myReader["NR"].ToString().TrimEnd();
-            string cBez_alt2 = myReader["BEZ"].ToString().TrimEnd();
+            string cBez_alt = myReader["BEZ"].ToString().TrimEnd();
             string cTbNr2 = myReader["TBNR"].ToString().TrimEnd();
-            string cBez_Neu = cTbNrNew;
             lvZeichnungen.Sorting = SortOrder.None;
 
             // Rows arrive ordered by NR, TABNR. Consecutive rows with the same NR become one list
@@ -1663,21 +1653,20 @@ namespace miriRix
 
                 if (cNr_alt != cNr)
                 {
-                    ListViewItem myItem = new ListViewItem(new string[] { cBez_alt2, cNr_alt, cBez_Neu });
+                    ListViewItem myItem = new ListViewItem(new string[] { cBez_alt, cNr_alt, cTabNrListe });
                     myItem.Tag = cTbNr;
                     lvZeichnungen.Items.Add(myItem);
-                    cBez_Neu = cTabNr;
-                    cTbNrNew = cTabNr;
-                    cBez_alt2 = cBez;
+                    cTabNrListe = cTabNr;
+                    cBez_alt = cBez;
                     cNr_alt = cNr;
                 }
                 else
                 {
-                    cBez_Neu = cBez_Neu + "," + cTabNr;
+                    cTabNrListe = cTabNrListe + "," + cTabNr;
                 }
             }
                 // A table with a single row never enters the loop, so its only item is added here.
-                ListViewItem myItem2 = new ListViewItem(new string[] { cBez_alt2, cNr_alt, cBez_Neu });
+                ListViewItem myItem2 = new ListViewItem(new string[] { cBez_alt, cNr_alt, cTabNrListe });
                 myItem2.Tag = cTbNr;
                 lvZeichnungen.Items.Add(myItem2);
             myReader.Close();
@@ -1690,7 +1679,7 @@ namespace miriRix
         private void FillTab4()
         {
             Quellpfad.Text = glcQuellPfad;
-            string cValue = GetMyiniEintrag(2);
+            string cValue;
             IniFile myIni = new IniFile(Directory.GetCurrentDirectory()+"\\tmmain.ini");
             cValue = myIni.IniReadValue("Pfade", "PROJEKT");
             Zielpfad.Text = cValue;
@@ -1871,8 +1860,6 @@ namespace miriRix
             string cTbNr = LV.Items[0].Tag.ToString();
             AdsConnection myConnect = new Advantage.Data.Provider.AdsConnection();
             string cDoc;
-            string cTemp = System.Environment.GetEnvironmentVariable("Temp");
-            string cTempPath = cTemp + "\\tm_Text.rtf";
 
 
             myConnect.ConnectionString = @"data source= " + glcAktDokument + "; ServerType=LOCAL";
@@ -1954,7 +1941,7 @@ namespace miriRix
             {
                 // The document is saved under the last folder name: glcAktDokument "C:\P\Dok1"
                 // gives "C:\P\Dok1\Dok1". With SAVENODOK this step is skipped.
-                cDoc = Path.GetFileNameWithoutExtension(glcAktDokument.ToString().TrimEnd());
+                cDoc = Path.GetFileNameWithoutExtension(glcAktDokument.TrimEnd());
                 try
                 {
                     object myVersion = glcAktDokument + "\\" + cDoc;
@@ -2060,7 +2047,6 @@ namespace miriRix
                 MessageBox.Show("Error while generating");
             }
             string cMakroName;
-            cMakroName = GetMyiniEintrag(2);
             IniFile myIni = new IniFile(Directory.GetCurrentDirectory() + "\\tmmain.ini");
             // The closing macro comes from MAKRO in tmmain.ini; its failures are ignored.
             cMakroName = myIni.IniReadValue("Optionen", "MAKRO");
@@ -2110,7 +2096,7 @@ namespace miriRix
                 // (Kombi) nor ART "3"; everything else hides the viewer.
                 if (myReader["TXTFLD"].ToString() == "X" && myReader["ART"].ToString() != "3" && myReader["ART"].ToString() != "2")
                 {
-                        string cPfad, cPfad2;
+                        string cPfad;
                         string cFile = myReader["WORDVRL"].ToString().TrimEnd();
                         if (cFile.Length > 0)
                         {
@@ -2135,8 +2121,7 @@ namespace miriRix
                         }
                         try
                         {
-                            cPfad2 = cPfad;
-                            vorschau.Open(cPfad2.TrimEnd());
+                            vorschau.Open(cPfad.TrimEnd());
                             vorschau.Show();
                         }
                         catch
@@ -2267,7 +2252,6 @@ namespace miriRix
                 return false;
             }
 
-            string cValue;
             myReader.Read();
             string cVorlage = myReader["WORDVRL"].ToString();
             string cExportFile = glcTempPath + "\\tm_Text.txt";
@@ -2276,29 +2260,27 @@ namespace miriRix
 
             // Encoding.Default is the system ANSI code page, so the blob text is read in that
             // encoding.
-            string CorrectedTexts = File.ReadAllText(cExportFile, Encoding.Default);
+            string cKombiText = File.ReadAllText(cExportFile, Encoding.Default);
             // The blob holds entries "Bez|Nr" separated by ';'. "Intro|12;Scope|15" gives two list
             // items: Intro with tag "12" and Scope with tag "15". Each tag is a source NR that
             // TbListe_Save looks up.
-            System.Array  aTexte=CorrectedTexts.Split(";".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
+            string[] aTexte=cKombiText.Split(";".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
 
 
             //-------------------------------------------------------------
-            Array cTeile;
-            string line;
+            string[] cTeile;
             ListViewItem myLVItem;
             ListViewItem oldLVItem = new ListViewItem();
             LV.Focus();
             foreach (string cTexte in aTexte)
             {
-                line=cTexte.ToString();
                 // Every entry needs a '|'; empty entries, such as after a trailing ';', are left
-                // out by the split above. An entry without one makes GetValue(1) throw outside the
+                // out by the split above. An entry without one makes cTeile[1] throw outside the
                 // try below.
-                cTeile = line.Split("|".ToCharArray());
+                cTeile = cTexte.Split("|".ToCharArray());
                 myLVItem = new ListViewItem();
-                myLVItem.Text = cTeile.GetValue(0).ToString();
-                myLVItem.Tag = cTeile.GetValue(1);
+                myLVItem.Text = cTeile[0];
+                myLVItem.Tag = cTeile[1];
                 
                 //------------------------------------
                 if (LV.Items.Count == 0 || LV.SelectedItems.Count == 0)
@@ -2320,7 +2302,7 @@ namespace miriRix
                 // A failure on one part is swallowed so the remaining parts are still inserted.
                 try
                 {
-                    bool lResult = TbListe_Save(myLVItem, oldLVItem);
+                    TbListe_Save(myLVItem, oldLVItem);
                 }
                 catch
                 {
@@ -2344,7 +2326,7 @@ namespace miriRix
 	        if (nVersion< 4030319269)
 	        {
                 string cMessage = rm.GetString("msg_wrong_framework") + "\r\n\r\n";
-                cMessage = cMessage + rm.GetString("msg_framework_found") + " " + sVersion.ToString() + "\r\n";
+                cMessage = cMessage + rm.GetString("msg_framework_found") + " " + sVersion + "\r\n";
                 cMessage = cMessage + rm.GetString("msg_framework_need") + " 4.0.30319.269\r\n\r\n";
 		        MessageBox.Show(cMessage,"Information");
 		        return false;
@@ -3115,7 +3097,7 @@ namespace miriRix
             // The target document is named after the last folder of glcAktDokument plus ".docx".
             // It is matched case-insensitively as a substring of the open document names.
             // StarteGenerierung saves the generated document under the same folder name.
-            string myDoc=Path.GetFileNameWithoutExtension(glcAktDokument.ToString().TrimEnd())+".docx";
+            string myDoc=Path.GetFileNameWithoutExtension(glcAktDokument.TrimEnd())+".docx";
             bool docFound=false;
             // With false, Word is not started; null means no Word process is running or attaching
             // failed.
@@ -3832,7 +3814,7 @@ namespace miriRix
         private void Opt_Click_CreateVrl(object sender, System.EventArgs e)
         {
             CreateVrl daVrl = new CreateVrl(this);
-            DialogResult Result = daVrl.ShowDialog();
+            daVrl.ShowDialog();
         }
 
         private void Chk_OnlyExt_Dokument_Click(object sender, System.EventArgs e)

@@ -188,7 +188,7 @@ namespace miriRix
                                 qNam = this.Projektvorlage.Text.TrimEnd();
                                 // Replace is case-sensitive, so only an upper-case ".ADT" is
                                 // turned into ".ADI".
-                                AdtIni = qNam.Replace(".adt".ToUpper(), ".ADI");
+                                AdtIni = qNam.Replace(".ADT", ".ADI");
                             }
                             else
                             {
