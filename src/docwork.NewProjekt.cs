@@ -96,11 +96,11 @@ namespace miriRix
                         // name is the table, e.g. "X:\V\LISTE.ADT" gives source "X:\V" and table
                         // [LISTE].
                         string quellePath = Path.GetDirectoryName(this.Projektvorlage.Text.TrimEnd());
-                        string myq = Path.GetFileNameWithoutExtension(this.Projektvorlage.Text);
+                        string myTable = Path.GetFileNameWithoutExtension(this.Projektvorlage.Text);
                         myvcon.ConnectionString = "data source= " + quellePath + "; ServerType=LOCAL";
                         myvcon.Open();
                         myvcom = myvcon.CreateCommand();
-                        myvcom.CommandText = "select WordVrl,DokPfad from [" + myq + "]";
+                        myvcom.CommandText = "select WordVrl,DokPfad from [" + myTable + "]";
                         myvrea = myvcom.ExecuteReader();
                         while (myvrea.Read())
                         {
@@ -226,18 +226,18 @@ namespace miriRix
                             // Drops the last four characters, assuming an extension such as
                             // ".adt": "KUNDE.adt" gives "KUNDE". QUELLE is already written when a
                             // "_VS" name is refused.
-                            string fExt = fNam.Substring( 0, fNam.Length - 4);
-                            if (fExt.EndsWith("_VS", StringComparison.Ordinal))
+                            string cDatabase = fNam.Substring( 0, fNam.Length - 4);
+                            if (cDatabase.EndsWith("_VS", StringComparison.Ordinal))
                             {
                                 MessageBox.Show(rm.GetString("msg_no_use"), rm.GetString("msg_error"), MessageBoxButtons.OK, MessageBoxIcon.Hand);
                                 Close();
                                 return;
                             }
                                 
-                            myIni.IniWriteValue("Datenbank", "Name",fExt );
+                            myIni.IniWriteValue("Datenbank", "Name",cDatabase );
                             myIni = null;
 
-                            Form1.ctmDatabase = fExt;
+                            Form1.ctmDatabase = cDatabase;
                              
                             // die Pfade in die globale ini kopieren
                             myIni = new IniFile ( Directory.GetCurrentDirectory() +@"\TMMAIN.INI" );

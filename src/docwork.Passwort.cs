@@ -9,7 +9,7 @@ namespace miriRix
 {
 	public class Passwort : Form
 	{
-		Form1 oWin2;
+		Form1 oMain;
 		private Button PshOk;
 		private Button PshAbort;
 		private Label label1;
@@ -22,7 +22,7 @@ namespace miriRix
 			// Erforderlich für Windows Form-Designer-Unterstützung
 			//
 			InitializeComponent();
-			oWin2=oWin;
+			oMain=oWin;
 		}
 
 
@@ -31,7 +31,7 @@ namespace miriRix
 		{
 			// The stored entry is upper-cased and Code uses CharacterCasing.Upper, so letter case
 			// in the typed code does not matter; trailing spaces are ignored on both sides.
-			string pm=oWin2.GetMyiniEintrag(2).TrimEnd().ToUpper();
+			string pm=oMain.GetMyiniEintrag(2).TrimEnd().ToUpper();
             if (this.Code.Text.TrimEnd() == pm | this.Code.Text.TrimEnd() == "MASTER_PASSWORD_PLACEHOLDER")
             {
                 this.DialogResult = DialogResult.OK;
